@@ -55,7 +55,7 @@ namespace POQResourceManager.Tests
         }
 
         [Fact]
-        public void Select_EnablesButtons_OnlyWhenArchiveExists()
+        public void Select_EnablesButtonsAndShowsCount_OnlyWhenArchiveExists()
         {
             String folder = NewGameFolder(false);
             ArchiveManagerTests.WriteArchive(Path.Combine(folder, "Res", "Alpha.lib"), new Byte[] { 1 }, null, new Byte[] { 2 });
@@ -64,14 +64,20 @@ namespace POQResourceManager.Tests
                 ListBox listBox = Load(form, folder);
                 Control export = form.Controls["buttonExport"];
                 Control import = form.Controls["buttonImport"];
+                Control label = form.Controls["labelArchiveInformation"];
 
                 listBox.SelectedIndex = 0;
                 Assert.True(export.Enabled);
                 Assert.True(import.Enabled);
+                Assert.Contains("3", label.Text);
+
+                ((Button)form.Controls["buttonLoadArchives"]).PerformClick();
+                Assert.Equal(String.Empty, label.Text);
 
                 listBox.SelectedIndex = 1;
                 Assert.False(export.Enabled);
                 Assert.False(import.Enabled);
+                Assert.Equal(String.Empty, label.Text);
             }
         }
     }

@@ -123,6 +123,7 @@ namespace POQResourceManager
             this.listBoxArchives.Items.Clear();
             this.buttonExport.Enabled = false;
             this.buttonImport.Enabled = false;
+            this.labelArchiveInformation.Text = String.Empty;
 
             for (Int32 i = 0; i < idMatches.Count; i++)
             {
@@ -169,11 +170,13 @@ namespace POQResourceManager
             {
                 this.buttonExport.Enabled = false;
                 this.buttonImport.Enabled = false;
+                this.labelArchiveInformation.Text = String.Empty;
                 return;
             }
 
             this.buttonExport.Enabled = true;
             this.buttonImport.Enabled = true;
+            this.labelArchiveInformation.Text = "文件数量：" + ArchiveManager.GetFileCount(information);
         }
 
         private void buttonExport_Click(object sender, EventArgs e)
