@@ -71,7 +71,7 @@ namespace POQResourceManager.Tests
                 Assert.True(import.Enabled);
                 Assert.Contains("3", label.Text);
 
-                ((Button)form.Controls["buttonLoadArchives"]).PerformClick();
+                Load(form, folder);
                 Assert.Equal(String.Empty, label.Text);
 
                 listBox.SelectedIndex = 1;
