@@ -86,6 +86,19 @@ namespace POQResourceManager.Tests
         }
 
         [Fact]
+        public void Import_NoFileInRange_WritesArchiveAndLeavesNoNewFile()
+        {
+            String folder = NewFolder();
+            ArchiveInformation information = new ArchiveInformation { FileName = Path.Combine(folder, "a.lib"), StartId = 0x80000 };
+            WriteArchive(information.FileName, new Byte[] { 9 });
+
+            ArchiveManager.Import(information, NewFolder());
+
+            Assert.Equal(1, ArchiveManager.GetFileCount(information));
+            Assert.False(File.Exists(information.FileName + ".new"));
+        }
+
+        [Fact]
         public void Import_TwoNamesWithOneId_FailsAndLeavesArchiveAsItWas()
         {
             String folder = NewFolder();

@@ -12,13 +12,13 @@ namespace POQResourceManager.Tests
     {
         private const String Ini = "[Alpha]\n标识=Alpha\n最小值=0\n最大值=262144\n[Beta]\n标识=Beta\n最小值=524288\n最大值=262144\n";
 
-        private static String NewGameFolder(Boolean scrambled)
+        private static String NewGameFolder(Boolean scrambled, String lineEnd = "\n")
         {
             String folder = ArchiveManagerTests.NewFolder();
             Directory.CreateDirectory(Path.Combine(folder, "Res"));
             File.WriteAllBytes(Path.Combine(folder, "POQ.exe"), new Byte[0]);
 
-            Byte[] bytes = Encoding.GetEncoding(936).GetBytes(Ini);
+            Byte[] bytes = Encoding.GetEncoding(936).GetBytes(Ini.Replace("\n", lineEnd));
             if (scrambled)
             {
                 bytes = new Byte[] { 0x80 }.Concat(bytes.Select(b => (Byte)(b ^ 0x78))).ToArray();
@@ -32,16 +32,22 @@ namespace POQResourceManager.Tests
         {
             form.Show();
             form.Controls["textBoxGameFolder"].Text = folder;
-            ((Button)form.Controls["buttonLoadArchives"]).PerformClick();
+            using (Timer closeMessages = new Timer { Interval = 200 })
+            {
+                closeMessages.Tick += (sender, e) => Application.OpenForms.Cast<Form>().Where(f => f != form).ToList().ForEach(f => f.Close());
+                closeMessages.Start();
+                ((Button)form.Controls["buttonLoadArchives"]).PerformClick();
+            }
             return (ListBox)form.Controls["listBoxArchives"];
         }
 
         [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void Load_ListsEachArchiveOfTheIni(Boolean scrambled)
+        [InlineData(false, "\n")]
+        [InlineData(true, "\n")]
+        [InlineData(false, "\r\n")]
+        public void Load_ListsEachArchiveOfTheIni(Boolean scrambled, String lineEnd)
         {
-            String folder = NewGameFolder(scrambled);
+            String folder = NewGameFolder(scrambled, lineEnd);
             using (Form1 form = new Form1())
             {
                 ArchiveInformation[] items = Load(form, folder).Items.Cast<ArchiveInformation>().ToArray();

@@ -109,7 +109,7 @@ namespace POQResourceManager
             String targetFile = information.FileName + ".new";
 
             Dictionary<Int32, String> resourceFiles = new Dictionary<Int32, String>();
-            Int32 maxId = 0;
+            Int32 maxId = information.StartId;
             foreach (String extractedFileName in Directory.GetFiles(folderName, "*.dat", SearchOption.TopDirectoryOnly))
             {
                 String idString = Path.GetFileNameWithoutExtension(extractedFileName);

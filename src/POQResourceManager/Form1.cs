@@ -96,9 +96,9 @@ namespace POQResourceManager
 
             // Multiline makes ^ and $ match at each line, and ExplicitCapture keeps only the named
             // group.
-            Regex id = new Regex("^标识=(?<value>.+)$", RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.Multiline);
-            Regex min = new Regex("^最小值=(?<value>.+)$", RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.Multiline);
-            Regex max = new Regex("^最大值=(?<value>.+)$", RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.Multiline);
+            Regex id = new Regex("^标识=(?<value>.+?)\r?$", RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.Multiline);
+            Regex min = new Regex("^最小值=(?<value>.+?)\r?$", RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.Multiline);
+            Regex max = new Regex("^最大值=(?<value>.+?)\r?$", RegexOptions.ExplicitCapture | RegexOptions.Compiled | RegexOptions.Multiline);
             MatchCollection idMatches = id.Matches(fileContent);
             MatchCollection minMatches = min.Matches(fileContent);
             MatchCollection maxMatches = max.Matches(fileContent);
