@@ -57,30 +57,30 @@ namespace POQResourceManager
                     br.BaseStream.Seek(0x10, SeekOrigin.Begin);
                     Int32 count = br.ReadInt32();
 
-                    Int32[] position = new Int32[count];
-                    Int32[] length = new Int32[count];
+                    Int32[] positions = new Int32[count];
+                    Int32[] lengths = new Int32[count];
 
                     br.BaseStream.Seek(0x100, SeekOrigin.Begin);
                     for (Int32 i = 0; i < count; i++)
                     {
-                        position[i] = br.ReadInt32();
-                        length[i] = br.ReadInt32();
+                        positions[i] = br.ReadInt32();
+                        lengths[i] = br.ReadInt32();
                     }
 
                     for (Int32 i = 0; i < count; i++)
                     {
-                        Int32 position1 = position[i];
-                        Int32 length1 = length[i];
+                        Int32 position = positions[i];
+                        Int32 length = lengths[i];
 
                         // A zero position or length marks an empty slot, and no file is written
                         // for it.
-                        if (position1 == 0 || length1 == 0)
+                        if (position == 0 || length == 0)
                         {
                             continue;
                         }
 
-                        br.BaseStream.Seek(position1, SeekOrigin.Begin);
-                        Byte[] content = br.ReadBytes(length1);
+                        br.BaseStream.Seek(position, SeekOrigin.Begin);
+                        Byte[] content = br.ReadBytes(length);
 
                         // The name is the ID in hex with no prefix, so StartId 0x80000 and i 5
                         // give "80005.dat". Import parses this back with AllowHexSpecifier.
